@@ -27,6 +27,26 @@ namespace SyvoVo
     {
     }
 
+    public record struct User(
+        long Id,
+        String firstName,
+        String lastName,
+        String? imageUrl,
+        String phone,
+        String email);
+
+    public record struct Provider(
+        long Id,
+        String firstName,
+        String lastName,
+        String? imageUrl,
+        String phone,
+        String email);
+
+    public record struct Setting(
+        String name,
+        String value);
+
     public record struct Sponsor(
         long Id,
         String name,

@@ -595,9 +595,9 @@ public class TORTELIOClientWebAPI : IMFEClientWebAPI
 
             client.DefaultRequestHeaders.Add("apiKey", ApiKey);
             client.DefaultRequestHeaders.Add("token", token);
-            // The coordinates are formatted with the current culture. Where the decimal separator
-            // is a comma, a value like 12.5 goes out as "12,5".
-            result = await client.GetStringAsync($"{Url}/updateLocation?longitude={longitude}&latitude={latitude}");
+            // The coordinates are formatted in the invariant culture, so 12.5 goes out as "12.5"
+            // whatever the device's decimal separator.
+            result = await client.GetStringAsync(FormattableString.Invariant($"{Url}/updateLocation?longitude={longitude}&latitude={latitude}"));
 
             if (!string.IsNullOrEmpty(result))
             {

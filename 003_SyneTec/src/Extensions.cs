@@ -39,10 +39,10 @@ namespace SyneTec
             // Check for overflow
             if (s > c)
             {
-                // A start above the current tick means the counter wrapped between the two reads.
-                // Example: s = 0x7ffffff0, current = 5 gives 5 + 0xf = 20; the exact wrap distance
-                // would be 21, so this is one tick short.
-                returnVal = (current + (maxTick - s));
+                // A start above the current tick means the counter wrapped between the two reads;
+                // the step from maxTick back to 0 counts as one tick, so s = 0x7ffffff0 and
+                // current = 5 give 5 + 0xf + 1 = 21.
+                returnVal = (current + (maxTick - s) + 1);
             }
             else
             {
