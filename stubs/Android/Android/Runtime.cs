@@ -1,0 +1,121 @@
+// Stand-in for Android.Runtime in Xamarin.Android (Mono.Android): the JNI helpers that bound code
+// calls, working on the in-process Java side of Java.Interop.JavaSide.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Java.Interop;
+
+namespace Android.Runtime
+{
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Constructor | AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public RegisterAttribute(string name, string signature, string connector) : this(name)
+        {
+            Signature = signature;
+            Connector = connector;
+        }
+
+        public string Name { get; }
+        public string Signature { get; }
+        public string Connector { get; }
+        public bool DoNotGenerateAcw { get; set; }
+    }
+
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+        TransferLocalRef = 1,
+        TransferGlobalRef = 2,
+    }
+
+    public interface IJavaObject
+    {
+        IntPtr Handle { get; }
+    }
+
+    public class XAPeerMembers : JniPeerMembers
+    {
+        public XAPeerMembers(string jniPeerTypeName, Type managedPeerType) : base(jniPeerTypeName, managedPeerType)
+        {
+        }
+    }
+
+    public static class JNIEnv
+    {
+        public static IntPtr NewString(string text) => JavaSide.NewRef(text);
+
+        public static string GetString(IntPtr handle, JniHandleOwnership transfer)
+        {
+            var text = (string)JavaSide.Resolve(handle);
+            if (handle != IntPtr.Zero && transfer != JniHandleOwnership.DoNotTransfer)
+                JavaSide.DeleteRef(handle);
+            return text;
+        }
+
+        public static IntPtr ToLocalJniHandle(IJavaObject value) =>
+            value == null ? IntPtr.Zero : JavaSide.NewRef(JavaSide.Resolve(value.Handle));
+
+        public static void DeleteLocalRef(IntPtr handle) => JavaSide.DeleteRef(handle);
+    }
+
+    public static class JNINativeWrapper
+    {
+        /// <summary>
+        /// Hands back the delegate for Java to call; the Java side here makes no such calls.
+        /// </summary>
+        public static Delegate CreateDelegate(Delegate dlg) => dlg;
+    }
+
+    /// <summary>
+    /// java.util.List, copied into a managed list when it reaches managed code.
+    /// </summary>
+    public static class JavaList
+    {
+        public static IList FromJniHandle(IntPtr handle, JniHandleOwnership transfer) =>
+            JavaList<object>.FromJniHandle(handle, transfer) is List<object> items ? new ArrayList(items) : null;
+
+        public static IntPtr ToLocalJniHandle(IList items) => JavaSide.NewRef(JavaSide.ToJava(items));
+    }
+
+    public static class JavaList<T>
+    {
+        public static IList<T> FromJniHandle(IntPtr handle, JniHandleOwnership transfer)
+        {
+            if (JavaSide.Resolve(handle) is not IList items)
+                return null;
+            var list = items.Cast<object>().Select(item => (T)JavaSide.FromJava(item, typeof(T) == typeof(object) ? typeof(Java.Lang.Object) : typeof(T))).ToList();
+            if (transfer != JniHandleOwnership.DoNotTransfer)
+                JavaSide.DeleteRef(handle);
+            return list;
+        }
+
+        public static IntPtr ToLocalJniHandle(IList<T> items) => JavaSide.NewRef(JavaSide.ToJava(items));
+    }
+
+    /// <summary>
+    /// java.util.Map, copied into a managed dictionary when it reaches managed code.
+    /// </summary>
+    public static class JavaDictionary
+    {
+        public static IDictionary FromJniHandle(IntPtr handle, JniHandleOwnership transfer)
+        {
+            if (JavaSide.Resolve(handle) is not IDictionary map)
+                return null;
+            var dictionary = new Hashtable();
+            foreach (DictionaryEntry entry in map)
+                dictionary[JavaSide.FromJava(entry.Key, typeof(Java.Lang.Object))] = JavaSide.FromJava(entry.Value, typeof(Java.Lang.Object));
+            if (transfer != JniHandleOwnership.DoNotTransfer)
+                JavaSide.DeleteRef(handle);
+            return dictionary;
+        }
+
+        public static IntPtr ToLocalJniHandle(IDictionary map) => JavaSide.NewRef(JavaSide.ToJava(map));
+    }
+}
