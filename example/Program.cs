@@ -1,9 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Hardware;
+using Android.OS;
 using Android.Runtime;
+using DalviTo.Droid;
+using DalviTo.Services;
 using Java.Interop;
 using Org.Webrtc;
 using SyneTec.Services;
+using Xamarin.Forms;
 
 namespace Example
 {
@@ -16,6 +25,7 @@ namespace Example
         {
             Settings();
             Webrtc();
+            StartApp();
         }
 
         /// <summary>
@@ -71,6 +81,41 @@ namespace Example
                 Console.WriteLine($"capabilities codec: {codec.Name} ({codec.Kind})");
             foreach (var header in capabilities.HeaderExtensions)
                 Console.WriteLine($"capabilities header extension: {header.Uri}, id {header.PreferredId}, encrypted {header.PreferredEncrypted}");
+        }
+
+        /// <summary>
+        /// 001: plays Android's part for MainActivity on the stand-in device, and prints what each
+        /// step did.
+        /// </summary>
+        static void StartApp()
+        {
+            var android = new Instrumentation();
+            var activity = new MainActivity();
+            android.CallActivityOnCreate(activity, null);
+            android.CallActivityOnStart(activity);
+            android.CallActivityOnResume(activity);
+            var installation = DependencyService.Resolve<IDeviceInstallationService>();
+            SpinWait.SpinUntil(() => installation.Token != null, 5000);
+            Console.WriteLine($"OnCreate, OnStart, OnResume: push token {installation.Token}");
+
+            var proximity = DependencyService.Resolve<IProximityService>();
+            var wakeLock = DeviceState.Power.WakeLocks.Single();
+            proximity.Enabled = true;
+            DeviceState.Sensors.Report(SensorType.Proximity, 0f);
+            Console.WriteLine($"near reading: wake lock held {wakeLock.IsHeld}");
+            DeviceState.Sensors.Report(SensorType.Proximity, 5f);
+            Console.WriteLine($"far reading: wake lock held {wakeLock.IsHeld}");
+
+            DeviceState.Broadcast(new Intent("android.intent.action.HEADSET_PLUG").PutExtra("state", 1));
+            Console.WriteLine($"headset plugged: headset {proximity.Headset}");
+            DeviceState.Broadcast(new Intent("android.intent.action.HEADSET_PLUG").PutExtra("state", 0));
+            Console.WriteLine($"headset unplugged: headset {proximity.Headset}");
+
+            DeviceState.Sensors.Report(SensorType.Proximity, 0f);
+            android.CallActivityOnPause(activity);
+            Console.WriteLine($"OnPause: wake lock held {wakeLock.IsHeld}");
+            foreach (var line in DeviceState.Logcat)
+                Console.WriteLine("logcat " + line);
         }
     }
 }

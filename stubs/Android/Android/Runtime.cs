@@ -28,6 +28,24 @@ namespace Android.Runtime
         public bool DoNotGenerateAcw { get; set; }
     }
 
+    /// <summary>
+    /// Marks an int parameter or result that the binding generator turned into an enum.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// Copies the resource ids of the app's libraries into Resource; the stand-in has no libraries.
+    /// </summary>
+    public static class ResourceIdManager
+    {
+        public static void UpdateIdValues()
+        {
+        }
+    }
+
     public enum JniHandleOwnership
     {
         DoNotTransfer = 0,
