@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Hardware;
@@ -12,20 +13,52 @@ using DalviTo.Services;
 using Java.Interop;
 using Org.Webrtc;
 using SyneTec.Services;
+using SyvoVo;
 using Xamarin.Forms;
 
 namespace Example
 {
     /// <summary>
-    /// The README's example: a few lines for each library.
+    /// The README's example: a few lines for each library. Given the web service's URL and API
+    /// key, it drives the web API client against that service instead.
     /// </summary>
     public static class Program
     {
-        public static void Main(string[] args)
+        public static async Task Main(string[] args)
         {
+            if (args.Length == 2)
+            {
+                await Client(args[0], args[1]);
+                return;
+            }
             Settings();
             Webrtc();
             StartApp();
+        }
+
+        /// <summary>
+        /// 002: the version check, a device registration with a seeded phone and code, a setting
+        /// saved and read back, the call history, and a five-character invite code, refused.
+        /// </summary>
+        static async Task Client(string url, string apiKey)
+        {
+            var api = new TORTELIOClientWebAPI(url, apiKey);
+            Console.WriteLine($"API version check: {(await api.checkApiVersion() ? "supported" : "too new")}, STUN servers {await api.getStunServers()}");
+
+            string deviceToken = Guid.NewGuid().ToString("N");
+            User? user = await api.registerDeviceAsync("+15550100", "ab12cd", 0, "push-key", "voip-key", deviceToken);
+            Console.WriteLine($"registered this device for user {user?.Id}: {user?.firstName} {user?.lastName}, {user?.email}");
+
+            await api.saveSettingAsync(deviceToken, "ringVolume", "4");
+            foreach (var setting in await api.getSettingsAsync(deviceToken))
+                Console.WriteLine($"setting {setting.name} = {setting.value}");
+
+            var (total, calls) = await api.getCallHistory(deviceToken, 1, 10);
+            Console.WriteLine($"call history: {total} calls");
+            foreach (var call in calls)
+                Console.WriteLine($"  {call.callTime:u} {(call.answeredBy is Provider p ? "answered by " + p.firstName : call.cancelledByCaller ? "cancelled" : "not answered")}");
+
+            Console.WriteLine($"invite code \"QW12E\": {(await api.verifyInvite("QW12E") ? "accepted" : "refused")}");
         }
 
         /// <summary>
