@@ -37,7 +37,8 @@ namespace Tests
             android.CallActivityOnCreate(activity, null);
             android.CallActivityOnStart(activity);
             android.CallActivityOnResume(activity);
-            SpinWait.SpinUntil(() => Installation.Token != null || DeviceState.Logcat.Any(l => l.StartsWith("E/")), 5000);
+            if (Installation.NotificationsSupported)
+                SpinWait.SpinUntil(() => Installation.Token != null || DeviceState.Logcat.Any(l => l.StartsWith("E/")), 5000);
             return activity;
         }
 
