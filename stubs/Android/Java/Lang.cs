@@ -10,7 +10,7 @@ namespace Java.Lang
     /// The managed peer of a Java object: Handle is a global reference to it.
     /// </summary>
     [Register("java/lang/Object", DoNotGenerateAcw = true)]
-    public class Object : IJavaObject, IDisposable
+    public class Object : IJavaObject
     {
         static readonly JniPeerMembers _members = new XAPeerMembers("java/lang/Object", typeof(Object));
 
@@ -59,12 +59,6 @@ namespace Java.Lang
             GetObject<T>(handle, transfer);
 
         public override string ToString() => JavaSide.ToString(JavaSide.Resolve(Handle));
-
-        public void Dispose()
-        {
-            JavaSide.DeleteRef(Handle);
-            Handle = IntPtr.Zero;
-        }
     }
 
     /// <summary>
@@ -93,7 +87,5 @@ namespace Java.Lang
         protected Enum(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
-
-        public string Name() => JavaSide.ToString(JavaSide.Resolve(Handle));
     }
 }
