@@ -67,7 +67,7 @@ app.MapGet("/registeruserdevice", (HttpContext http) =>
     return Json(new RegisterReply { success = true, user = user.ToUser() });
 });
 app.MapGet("/getuser", (HttpContext http) => UserOf(http) is SeedUser user ? Json(new UserReply { success = true, user = user.ToUser() }) : Results.Unauthorized());
-app.MapGet("/validusertoken", (HttpContext http) => Json(new RegisterReply { success = UserOf(http) != null, user = UserOf(http)?.ToUser() }));
+app.MapGet("/validusertoken", (HttpContext http) => Json(UserOf(http) is SeedUser user ? new RegisterReply { success = true, user = user.ToUser() } : new RegisterReply()));
 
 app.MapGet("/providerverifyinvite", (HttpContext http) => Json(new BaseReply { success = state.invites.Any(i => i.code == Query(http, "invitecode")) }));
 app.MapGet("/providerverifyinvite2", (HttpContext http) =>
@@ -94,7 +94,7 @@ app.MapPost("/providerrequestaccess", (HttpContext http) =>
     state.invites.Remove(invite);
     return Json(new RegisterReply { success = true });
 });
-app.MapGet("/validprovidertoken", (HttpContext http) => Json(new ProviderReply { success = CaregiverOf(http) != null, provider = CaregiverOf(http)?.ToProvider() }));
+app.MapGet("/validprovidertoken", (HttpContext http) => Json(CaregiverOf(http) is Caregiver c ? new ProviderReply { success = true, provider = c.ToProvider() } : new ProviderReply()));
 app.MapGet("/providerapproved", (HttpContext http) =>
 {
     var approved = CaregiverOf(http) is Caregiver c ? state.circle.FirstOrDefault(l => l.providerId == c.Id && l.approved) : null;
@@ -235,9 +235,10 @@ app.MapGet("/usersettings", (HttpContext http) => MayReach(http, QueryLong(http,
 app.MapPost("/setsetting", (HttpContext http) =>
 {
     var request = Body<SaveSettingRequest>(http);
-    if (UserOf(http) == null && CaregiverOf(http) == null)
+    var (user, caregiver) = (UserOf(http), CaregiverOf(http));
+    if (user == null && caregiver == null)
         return Fail("Invalid token");
-    Save(UserOf(http)?.Id ?? 0, UserOf(http) == null ? CaregiverOf(http).Id : 0, request.Name, request.Value);
+    Save(user?.Id ?? 0, user == null ? caregiver.Id : 0, request.Name, request.Value);
     return Json(new BaseReply { success = true });
 });
 app.MapPost("/setusersetting", (HttpContext http) =>

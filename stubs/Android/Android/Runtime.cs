@@ -68,8 +68,7 @@ namespace Android.Runtime
         public static string GetString(IntPtr handle, JniHandleOwnership transfer)
         {
             var text = (string)JavaSide.Resolve(handle);
-            if (handle != IntPtr.Zero && transfer != JniHandleOwnership.DoNotTransfer)
-                JavaSide.DeleteRef(handle);
+            JavaSide.Release(handle, transfer);
             return text;
         }
 
@@ -93,7 +92,7 @@ namespace Android.Runtime
     public static class JavaList
     {
         public static IList FromJniHandle(IntPtr handle, JniHandleOwnership transfer) =>
-            JavaList<object>.FromJniHandle(handle, transfer) is List<object> items ? new ArrayList(items) : null;
+            (IList)JavaList<object>.FromJniHandle(handle, transfer);
 
         public static IntPtr ToLocalJniHandle(IList items) => JavaSide.NewRef(JavaSide.ToJava(items));
     }
@@ -104,9 +103,8 @@ namespace Android.Runtime
         {
             if (JavaSide.Resolve(handle) is not IList items)
                 return null;
-            var list = items.Cast<object>().Select(item => (T)JavaSide.FromJava(item, typeof(T) == typeof(object) ? typeof(Java.Lang.Object) : typeof(T))).ToList();
-            if (transfer != JniHandleOwnership.DoNotTransfer)
-                JavaSide.DeleteRef(handle);
+            var list = items.Cast<object>().Select(item => (T)JavaSide.FromJava(item, typeof(T))).ToList();
+            JavaSide.Release(handle, transfer);
             return list;
         }
 
@@ -125,8 +123,7 @@ namespace Android.Runtime
             var dictionary = new Hashtable();
             foreach (DictionaryEntry entry in map)
                 dictionary[JavaSide.FromJava(entry.Key, typeof(Java.Lang.Object))] = JavaSide.FromJava(entry.Value, typeof(Java.Lang.Object));
-            if (transfer != JniHandleOwnership.DoNotTransfer)
-                JavaSide.DeleteRef(handle);
+            JavaSide.Release(handle, transfer);
             return dictionary;
         }
 

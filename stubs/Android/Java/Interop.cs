@@ -101,6 +101,15 @@ namespace Java.Interop
         }
 
         /// <summary>
+        /// Deletes a reference whose ownership was handed over with it.
+        /// </summary>
+        public static void Release(IntPtr handle, JniHandleOwnership transfer)
+        {
+            if (transfer != JniHandleOwnership.DoNotTransfer)
+                DeleteRef(handle);
+        }
+
+        /// <summary>
         /// The Java-side object that a handle refers to; null for Zero.
         /// </summary>
         public static object Resolve(IntPtr handle)

@@ -43,15 +43,13 @@ namespace Java.Lang
             var javaObject = JavaSide.Resolve(value);
             Handle = JavaSide.NewRef(javaObject);
             JavaSide.AddPeer(javaObject, this);
-            if (transfer != JniHandleOwnership.DoNotTransfer)
-                JavaSide.DeleteRef(value);
+            JavaSide.Release(value, transfer);
         }
 
         public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
         {
             var peer = (T)JavaSide.FromJava(JavaSide.Resolve(handle), typeof(T));
-            if (handle != IntPtr.Zero && transfer != JniHandleOwnership.DoNotTransfer)
-                JavaSide.DeleteRef(handle);
+            JavaSide.Release(handle, transfer);
             return peer;
         }
 
