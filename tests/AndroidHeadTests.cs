@@ -127,6 +127,11 @@ namespace Tests
             DeviceState.Audio.WiredHeadsetOn = true;
             android.CallActivityOnResume(activity);
             Assert.Equal(HeadsetMode.Wired, Proximity.Headset);
+
+            android.CallActivityOnPause(activity);
+            DeviceState.Audio.WiredHeadsetOn = false;
+            android.CallActivityOnResume(activity);
+            Assert.Equal(HeadsetMode.None, Proximity.Headset);
         }
 
         [Theory]
@@ -164,6 +169,11 @@ namespace Tests
             DeviceState.Sensors.Report(SensorType.Proximity, 1f);
             android.CallActivityOnPause(activity);
             Assert.False(WakeLock.IsHeld);
+            DeviceState.Sensors.Report(SensorType.Proximity, 0f);
+            Assert.False(WakeLock.IsHeld);
+            android.CallActivityOnResume(activity);
+            DeviceState.Sensors.Report(SensorType.Proximity, 0f);
+            Assert.True(WakeLock.IsHeld);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using SyneTec;
 using SyneTec.Services;
 using Xunit;
@@ -33,6 +34,7 @@ namespace Tests
             Assert.True(settings.LoadSettingBool("tests.bool", false));
             Assert.Equal("second", settings.LoadSettingString("tests.string", null));
             Assert.Equal(2.5f, settings.LoadSettingFloat("tests.float", 0));
+            Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd"), fd => new FileInfo(fd).LinkTarget?.EndsWith("settings.db") == true);
         }
 
         [Fact]

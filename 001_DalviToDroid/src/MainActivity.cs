@@ -77,7 +77,8 @@ namespace DalviTo.Droid
                 BluetoothManager bluetoothManager = GetSystemService (Context.BluetoothService) as BluetoothManager;
                 var adapter = bluetoothManager.Adapter;
                 // A connected Bluetooth headset takes precedence, and the return skips the wired
-                // check. If neither is found, Headset keeps its previous value.
+                // check. If neither is found, Headset is reset to None, since a headset removed
+                // while paused sent no broadcast to the receiver.
                 if (adapter != null && adapter.GetProfileConnectionState(ProfileType.Headset) == ProfileState.Connected)
                 {
                     service.Headset = IProximityService.HeadsetMode.Bluetooth;
@@ -86,6 +87,10 @@ namespace DalviTo.Droid
                 if(IsWiredHeadsetOn())
                 {
                     service.Headset = IProximityService.HeadsetMode.Wired;
+                }
+                else
+                {
+                    service.Headset = IProximityService.HeadsetMode.None;
                 }
             }
         }
@@ -189,6 +194,9 @@ namespace DalviTo.Droid
             // foreground.
             if (wakeLock.IsHeld)
                 wakeLock.Release();
+            // OnResume registers the listener again, so no reading reaches the wake lock while
+            // the activity is in the background.
+            mSensorManager.UnregisterListener(this);
             UnregisterHeadsetReceiver();
         }
     #endregion

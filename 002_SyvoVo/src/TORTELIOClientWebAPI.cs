@@ -231,10 +231,10 @@ public class TORTELIOClientWebAPI : IMFEClientWebAPI
             phone = HttpUtility.UrlEncode(phone);
             deviceToken = HttpUtility.UrlEncode(deviceToken);
             authcode = HttpUtility.UrlEncode(authcode.ToUpper());
+            notificationkey = HttpUtility.UrlEncode(notificationkey);
+            voipkey = HttpUtility.UrlEncode(voipkey);
 
             client.DefaultRequestHeaders.Add("apiKey", ApiKey);
-            // notificationkey and voipkey are put into the query string without URL encoding,
-            // unlike the other values. A key that holds '&', '=' or '+' would change the request.
             result = await client.GetStringAsync($"{Url}/registeruserdevice?phone={phone}&authcode={authcode}&devicetype={devicetype}&notificationkey={notificationkey}&voipkey={voipkey}&token={deviceToken}");
 
             if (!string.IsNullOrEmpty(result))

@@ -32,9 +32,9 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    // A fresh connection on every call, created inside the lock. The true argument
-                    // stores DateTime values as ticks.
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    // A fresh connection on every call, created inside the lock and closed when the
+                    // lock block ends. The true argument stores DateTime values as ticks.
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     // CreateTable only adds the table or columns when they are missing, so the
                     // first read on a new database works and returns the default.
                     db.CreateTable<LocalSetting>();
@@ -69,7 +69,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
                     LocalSetting _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
                     if (_setting != null)
@@ -99,7 +99,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
                     LocalSetting _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
                     if (_setting != null)
@@ -129,7 +129,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
                     LocalSetting _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
                     if (_setting != null)
@@ -160,7 +160,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
                     LocalSetting _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
                     if (_setting != null)
@@ -185,7 +185,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
 
                     // Lookup and then Insert or Update runs under the same lock, so two threads
@@ -218,7 +218,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
 
                     var _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
@@ -251,7 +251,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
 
                     var _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
@@ -282,7 +282,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
 
                     LocalSetting _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);
@@ -313,7 +313,7 @@ namespace SyneTec.Services
             {
                 lock (_lock)
                 {
-                    SQLiteConnection db = new SQLiteConnection(DBPath, true);
+                    using SQLiteConnection db = new SQLiteConnection(DBPath, true);
                     db.CreateTable<LocalSetting>();
 
                     LocalSetting _setting = db.Table<LocalSetting>().FirstOrDefault(s => s.Name == name);

@@ -83,6 +83,11 @@ namespace Android.Hardware
         }
 
         /// <summary>
+        /// Drops the listener from every sensor it was registered for.
+        /// </summary>
+        public void UnregisterListener(ISensorEventListener listener) => listeners.RemoveAll(l => l.Listener == listener);
+
+        /// <summary>
         /// The device's sensor of that type reads the given values.
         /// </summary>
         public void Report(SensorType type, params float[] values)
