@@ -37,8 +37,9 @@ namespace Example
         }
 
         /// <summary>
-        /// 002: the version check, a device registration with a seeded phone and code, a setting
-        /// saved and read back, the call history, and a five-character invite code, refused.
+        /// SyvoVo: the version check, a device registration with a seeded phone and code, a
+        /// setting saved and read back, the call history, and a five-character invite code,
+        /// refused.
         /// </summary>
         static async Task Client(string url, string apiKey)
         {
@@ -62,7 +63,8 @@ namespace Example
         }
 
         /// <summary>
-        /// 003: saves a setting of each type through LocalSettings and prints what it reads back.
+        /// SyneTec: saves a setting of each type through LocalSettings and prints what it reads
+        /// back.
         /// </summary>
         static void Settings()
         {
@@ -81,8 +83,8 @@ namespace Example
         }
 
         /// <summary>
-        /// 004: makes a CodecCapability and prints its fields, then reads an RtpCapabilities that
-        /// the Java side (here the stand-in's) hands over.
+        /// OrgWebrtc: makes a CodecCapability and prints its fields, then reads an RtpCapabilities
+        /// that the Java side (here the stand-in's) hands over.
         /// </summary>
         static void Webrtc()
         {
@@ -117,8 +119,8 @@ namespace Example
         }
 
         /// <summary>
-        /// 001: plays Android's part for MainActivity on the stand-in device, and prints what each
-        /// step did.
+        /// DalviToDroid: plays Android's part for MainActivity on the stand-in device, and prints
+        /// what each step did.
         /// </summary>
         static void StartApp()
         {
