@@ -34,19 +34,17 @@ namespace SyneTec
 
             int returnVal;
 
-            var s = started;
-            var c = current;
             // Check for overflow
-            if (s > c)
+            if (started > current)
             {
                 // A start above the current tick means the counter wrapped between the two reads;
-                // the step from maxTick back to 0 counts as one tick, so s = 0x7ffffff0 and
+                // the step from maxTick back to 0 counts as one tick, so started = 0x7ffffff0 and
                 // current = 5 give 5 + 0xf + 1 = 21.
-                returnVal = (current + (maxTick - s) + 1);
+                returnVal = (current + (maxTick - started) + 1);
             }
             else
             {
-                returnVal = (c - s);
+                returnVal = (current - started);
             }
 
             return returnVal;
