@@ -890,8 +890,8 @@ public class TORTELIOClientWebAPI : IMFEClientWebAPI
     }
     
     /// <summary>
-    /// Status values are only accepted back in the range 0 to 2. Anything else, a value that will
-    /// not parse, or an unsuccessful reply all give null.
+    /// Status values are only accepted back in the range 0 to 2, Available up to Invalid. Anything
+    /// else, a value that will not parse, or an unsuccessful reply all give null.
     /// </summary>
     public async Task<ProviderStatus?> setProviderStatus(string token, ProviderStatus status)
     {
@@ -911,7 +911,7 @@ public class TORTELIOClientWebAPI : IMFEClientWebAPI
             {
                 if (int.TryParse(response.value, out int ival))
                 {
-                    if (ival >= 0 && ival < 3)
+                    if (ival >= (int)ProviderStatus.Available && ival < (int)ProviderStatus.Invalid)
                         return (ProviderStatus)ival;
                 }
             }
