@@ -49,8 +49,7 @@ namespace DalviTo.Droid
             if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                 return audioManager.WiredHeadsetOn;
 
-            GetDevicesTargets flags = GetDevicesTargets.Outputs;
-            AudioDeviceInfo[] devices = audioManager.GetDevices (flags);
+            AudioDeviceInfo[] devices = audioManager.GetDevices (GetDevicesTargets.Outputs);
 
             foreach (var d in devices)
             {
