@@ -890,8 +890,8 @@ public class TORTELIOClientWebAPI : IMFEClientWebAPI
     }
     
     /// <summary>
-    /// Status values are only accepted back in the range 0 to 2, Available up to Invalid. Anything
-    /// else, a value that will not parse, or an unsuccessful reply all give null.
+    /// Status values are only accepted back in the range 0 to 2, Available to InCall. Invalid,
+    /// anything else, a value that will not parse, or an unsuccessful reply all give null.
     /// </summary>
     public async Task<ProviderStatus?> setProviderStatus(string token, ProviderStatus status)
     {
